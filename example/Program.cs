@@ -13,7 +13,8 @@ public static class Program
 	public static void Main ()
 	{
 		Load ();
-		Console.Write (Render ());
+		// A second frame, so the more-games fetch started in Start is shown.
+		Console.Write (Do (""));
 		string line;
 		while ((line = Console.ReadLine ()) != null)
 			Console.Write (Do (line));

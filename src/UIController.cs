@@ -61,9 +61,9 @@ public class UIController : MonoBehaviour
 		Instance = this;
 		eventsystem = EventSystem.current;
 		ds = new DataService ("KBCDB.s3db");
-		// With 100 rows TotalQuestions is 99, and LoadNextQuestion goes back to id 1 once the
-		// counter reaches 99, so ids 1 to 98 are served.
-		TotalQuestions = ds.TotalQuestionsCount () - 1;
+		// With 100 rows TotalQuestions is 100, and LoadNextQuestion goes back to id 1 once the
+		// counter passes 100, so ids 1 to 100 are served.
+		TotalQuestions = ds.TotalQuestionsCount ();
 		Debug.Log ("Total Questions Found" + TotalQuestions);
 	}
 
@@ -150,7 +150,7 @@ public class UIController : MonoBehaviour
 				.SetRelative ().SetEase (Ease.Linear).SetAutoKill (false);
 		}
 		CurrentDBQuestionNo++;
-		if (CurrentDBQuestionNo >= TotalQuestions) {
+		if (CurrentDBQuestionNo > TotalQuestions) {
 			Debug.Log ("Questions End");
 			CurrentDBQuestionNo = 1; //reset the questions
 		}
@@ -447,13 +447,13 @@ public class UIController : MonoBehaviour
 			SoundController.Instance.Play_GeneralBg ();
 		} else {
 			string left_amt;
-			// 1 to 4 keep nothing, 5 to 9 keep the 5th prize, 10 to 14 keep the 10th, and 15,
-			// which is also reached on a win, gives the top prize.
+			// 1 to 4 keep nothing, 5 to 9 keep the 5th prize, 10 to 14 and a miss at 15 keep the
+			// 10th, and a win at 15 gives the top prize.
 			if (CurrQueNo >= 1 && CurrQueNo <= 4)
 				left_amt = "0";
 			else if (CurrQueNo >= 5 && CurrQueNo <= 9)
 				left_amt = rs_pricelist [5];
-			else if (CurrQueNo >= 10 && CurrQueNo <= 14)
+			else if (CurrQueNo >= 10 && (CurrQueNo <= 14 || savedclickedanswer + 1 != CurrentQuestion.Answer))
 				left_amt = rs_pricelist [10];
 			else
 				left_amt = rs_pricelist [15];
