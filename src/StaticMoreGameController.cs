@@ -27,8 +27,10 @@ public class StaticMoreGameController : MonoBehaviour
 	{
 		WWW www = new WWW (link);
 		yield return www;
-		if (www.error == null)
-			img_GameIcons [slot].sprite = Sprite.Create (www.texture, new Rect (0, 0, www.texture.width, www.texture.height), new Vector2 (0.5f, 0.5f));
+		if (www.error == null) {
+			var icon = www.texture;
+			img_GameIcons [slot].sprite = Sprite.Create (icon, new Rect (0, 0, icon.width, icon.height), new Vector2 (0.5f, 0.5f));
+		}
 	}
 
 	// The slot's button passes the entry's id.

@@ -117,7 +117,7 @@ namespace UnityEngine
 
 		public T GetComponent<T> () where T : class
 		{
-			return transform as T ?? components.OfType<T> ().FirstOrDefault ();
+			return components.OfType<T> ().FirstOrDefault ();
 		}
 	}
 
