@@ -160,6 +160,9 @@ public class UIController : MonoBehaviour
       
 		if (phoneoFriendAnswer.activeSelf)
 			phoneoFriendAnswer.SetActive (false);
+		// A call still running belongs to the question before, so it ends with it.
+		StopCoroutine ("HidephoneoFriend");
+		PhoneFriendparent.SetActive (false);
         
 	}
 
@@ -311,7 +314,7 @@ public class UIController : MonoBehaviour
 
 		txt_callAnswer.text = string.Empty;
 		PhoneFriendparent.SetActive (true);
-		StartCoroutine (HidephoneoFriend ());
+		StartCoroutine ("HidephoneoFriend");
 	}
 
 	public GameObject phoneoFriendAnswer;
@@ -319,7 +322,7 @@ public class UIController : MonoBehaviour
 	System.Collections.IEnumerator HidephoneoFriend ()
 	{
 		// The letter appears in the call after 2 s; after 3 more seconds the call closes and the
-		// letter stays on screen until LoadNextQuestion hides it.
+		// letter stays on screen until LoadNextQuestion hides it, or stops the call first.
 		yield return new WaitForSeconds (2);
 		txt_callAnswer.text = getAnswerinABC;
 		yield return new WaitForSeconds (3);

@@ -128,6 +128,12 @@ public class QuizTests : Scene
 		Answer (true);
 		Do ("Button_ResultNext");
 		Assert.False (ui.phoneoFriendAnswer.activeSelf);
+		// Answered during the call: the call ends and the next question's letter stays hidden.
+		Program.Load ();
+		Do ("Button_Play", "Button_call", "Button_Conform_Yes");
+		Answer (true);
+		Do ("Button_ResultNext", "wait 5");
+		Assert.False (ui.PhoneFriendparent.activeSelf || ui.phoneoFriendAnswer.activeSelf);
 	}
 
 	[Fact]
