@@ -31,6 +31,7 @@ public class StaticMoreGameController : MonoBehaviour
 			var icon = www.texture;
 			img_GameIcons [slot].sprite = Sprite.Create (icon, new Rect (0, 0, icon.width, icon.height), new Vector2 (0.5f, 0.5f));
 		}
+		www.Dispose ();
 	}
 
 	// The slot's button passes the entry's id.

@@ -50,7 +50,7 @@ public class StaticPanelGameAPI : MonoBehaviour
                 Debug.Log("WEB service");
                 // Entries are separated by '#', and fields within an entry by '|': name, store
                 // link, then a third value.
-                data = www.text.ToString().Split('#');
+                data = www.text.ToString().Split(new[] { '#' }, StringSplitOptions.RemoveEmptyEntries);
 
                 AppDetails = new List<StaticDetails>();
                 // Counts only the kept entries, so ids stay contiguous after the current app is
@@ -78,6 +78,7 @@ public class StaticPanelGameAPI : MonoBehaviour
 		{
 			MoreGameStaticanel.SetActive(false);
 		}
+		www.Dispose();
     }
 
     bool CheckDate()

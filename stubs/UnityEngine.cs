@@ -455,7 +455,7 @@ namespace UnityEngine
 	}
 
 	// A real HTTP GET; it waits for the answer, so it is done when built.
-	public class WWW
+	public class WWW : IDisposable
 	{
 		public readonly string text = "", error;
 		readonly byte[] bytes = new byte[0];
@@ -477,6 +477,11 @@ namespace UnityEngine
 		}
 
 		public bool isDone { get { return true; } }
+
+		// The answer is read whole in the constructor, so nothing is left to release.
+		public void Dispose ()
+		{
+		}
 
 		// The size is read from the PNG header; the pixels are not decoded.
 		public Texture2D texture {

@@ -1,7 +1,7 @@
 # Stand-in for the maker's more-games server: python3 stubs/moregames_server.py PORT
 # Serves on 127.0.0.1 as an HTTP proxy would be reached (http_proxy=http://127.0.0.1:PORT), since
 # the game's host name is fixed. gameapi.php answers the catalogue beside this file, one
-# "name|package" a line, as "name|store link|icon link" entries joined by '#'; an icon link
+# "name|package" a line, as "name|store link|icon link" entries each ended by '#'; an icon link
 # answers a blank placeholder PNG.
 import os, struct, sys, zlib
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
@@ -27,7 +27,7 @@ class Handler(BaseHTTPRequestHandler):
         if path.endswith("/gameapi.php"):
             with open(CATALOGUE) as f:
                 games = [line.strip().split("|") for line in f if line.strip()]
-            body = "#".join(f"{name}|https://play.google.com/store/apps/details?id={package}|{HOST}icons/{package}.png"
+            body = "".join(f"{name}|https://play.google.com/store/apps/details?id={package}|{HOST}icons/{package}.png#"
                             for name, package in games).encode()
             kind = "text/plain"
         elif path.endswith(".png"):
