@@ -50,7 +50,7 @@ public class StaticPanelGameAPI : MonoBehaviour
                 Debug.Log("WEB service");
                 // Entries are separated by '#', and fields within an entry by '|': name, store
                 // link, then a third value.
-                data = www.text.ToString().Split(new[] { '#' }, StringSplitOptions.RemoveEmptyEntries);
+                data = www.text.Split(new[] { '#' }, StringSplitOptions.RemoveEmptyEntries);
 
                 AppDetails = new List<StaticDetails>();
                 // Counts only the kept entries, so ids stay contiguous after the current app is
@@ -61,10 +61,8 @@ public class StaticPanelGameAPI : MonoBehaviour
                     string[]  app = s.Split('|');
                     if (!IsSelfAndroid(app[1].Trim()))
                     {
-                        StaticDetails _d = new StaticDetails(i, app[0].Trim() + "",
-                            app[1].Trim() + "", app[2].Trim() + "");
-
-                        AppDetails.Add(_d);
+                        AppDetails.Add(new StaticDetails(i, app[0].Trim(),
+                            app[1].Trim(), app[2].Trim()));
                         i++;
                     }
                 }
@@ -98,7 +96,7 @@ public class StaticPanelGameAPI : MonoBehaviour
     private bool IsSelfAndroid(string link)
     {
         // Takes the text between the first and second '='; a link without '=' throws.
-        string id = link.Split('=')[1] + "";
+        string id = link.Split('=')[1];
         if (id == Application.identifier)
         {
             return true;

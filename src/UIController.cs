@@ -446,7 +446,7 @@ public class UIController : MonoBehaviour
 		// isnext shows the prize for the question just answered; otherwise the player keeps the
 		// last safe level.
 		if (isnext) {
-			txt_WonAmount.text = rs_pricelist [CurrQueNo].ToString ();
+			txt_WonAmount.text = rs_pricelist [CurrQueNo];
 			SoundController.Instance.Play_GeneralBg ();
 		} else {
 			string left_amt;
