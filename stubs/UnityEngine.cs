@@ -346,11 +346,11 @@ namespace UnityEngine
 	// Kept in a file under persistentDataPath, so they last between runs as on a phone.
 	public static class PlayerPrefs
 	{
-		static string File_ { get { return Path.Combine (Application.persistentDataPath, "PlayerPrefs.json"); } }
+		static string PrefsFile { get { return Path.Combine (Application.persistentDataPath, "PlayerPrefs.json"); } }
 
 		static Dictionary<string, string> Load ()
 		{
-			return File.Exists (File_) ? JsonConvert.DeserializeObject<Dictionary<string, string>> (File.ReadAllText (File_)) : new Dictionary<string, string> ();
+			return File.Exists (PrefsFile) ? JsonConvert.DeserializeObject<Dictionary<string, string>> (File.ReadAllText (PrefsFile)) : new Dictionary<string, string> ();
 		}
 
 		public static bool HasKey (string key)
@@ -368,7 +368,7 @@ namespace UnityEngine
 			var prefs = Load ();
 			prefs [key] = value;
 			Directory.CreateDirectory (Application.persistentDataPath);
-			File.WriteAllText (File_, JsonConvert.SerializeObject (prefs));
+			File.WriteAllText (PrefsFile, JsonConvert.SerializeObject (prefs));
 		}
 
 		public static int GetInt (string key, int defaultValue = 0)
